@@ -4,6 +4,8 @@ using PcapDotNet.Core;
 using TelbeRen.ValiFrame.Base;
 using TelbeRen.ValiFrame.UserInterface;
 using TelbeRen.ValiFrame.Instruments.IEEEOpenConnectionSetups;
+using Services = TelbeRen.ValiFrame.Base.Services;
+using UserInteraction = TelbeRen.ValiFrame.Base.UserInteraction;
 
 namespace TelbeRen.ValiFrame.SerialBusProducts.IEEEOpenProduct
 {
@@ -125,7 +127,7 @@ namespace TelbeRen.ValiFrame.SerialBusProducts.IEEEOpenProduct
                     // output off, so connecting does not put noise on the line.
                     var awgChannel = NoiseGeneratorInstrument.GetChannel(m_IEEEOpenFrameGenerator.AwgNoiseChannel);
                     awgChannel.SetDelay(0);
-                    awgChannel.SetFunction(Instruments.SignalFunctionE.Sinusoid);
+                    awgChannel.SetFunction(Instruments.SignalFunctionE.SINE);
                     m_IEEEOpenFrameGenerator.SetNoiseAmplitude(0.0);
                     awgChannel.SetOutput(false);
                     // Hands the connected AWG's parameters to the waveform generator. This runs
