@@ -125,8 +125,6 @@ namespace TelbeRen.ValiFrame.Instruments
         private readonly M8000ScpiParameter<double>[] m_ToneFrequencies;
         private readonly M8000ScpiParameter<double>[] m_ToneAmplitudes;
 
-        public IInstrumentParameter<bool> OutputState { get; }
-        public IInstrumentParameterWithRange<double> Amplitude { get; }
         public IInstrumentParameter<M8000MultiChannelCouplingE> ChannelCoupling { get; }
         public IInstrumentParameter<bool> RandomInterferenceOutputState { get; }
         public IInstrumentParameter<InterferenceMode> RandomInterferenceMode { get; }
@@ -142,8 +140,6 @@ namespace TelbeRen.ValiFrame.Instruments
         {
             M8000ScpiParameter<double> Number(string header) => new M8000ScpiParameter<double>(system, header, identifier);
 
-            OutputState = new M8000ScpiParameter<bool>(system, ":OUTP:STAT", identifier);
-            Amplitude = Number(":SOUR:VOLT:AMPL");
             ChannelCoupling = new M8000ScpiEnumParameter<M8000MultiChannelCouplingE>(system, ":SOUR:COUP", identifier);
             RandomInterferenceOutputState = new M8000ScpiParameter<bool>(system, ":SOUR:INT:RAND:STAT", identifier);
             RandomInterferenceMode = new M8000ScpiEnumParameter<InterferenceMode>(system, ":SOUR:INT:RAND:MODE", identifier);
@@ -222,16 +218,12 @@ namespace TelbeRen.ValiFrame.Instruments
     public class M8046AScpiChannel : M8000DataInScpiChannel, IComparatorScpiChannel, IComparatorSensitivityScpiChannel,
         IInputEqualizationIntegerScpiChannel, ICdrCustomizableScpiChannel
     {
-        public IInstrumentParameterWithRange<double> Threshold { get; }
-        public IInstrumentParameterWithRange<double> Sensitivity { get; }
         public IInstrumentParameterWithRange<double> InputEqualization { get; }
         public IInstrumentParameter<bool> FollowSystemClock { get; }
         public IInstrumentParameter<double> SymbolRate { get; }
 
         public M8046AScpiChannel(VFAgM8000 system, string identifier) : base(system, identifier)
         {
-            Threshold = new M8000ScpiParameter<double>(system, ":INP:THR", identifier);
-            Sensitivity = new M8000ScpiParameter<double>(system, ":INP:SENS", identifier);
             InputEqualization = new M8000ScpiParameter<double>(system, ":INP:EQU:LEV", identifier);
             FollowSystemClock = new M8000ScpiParameter<bool>(system, ":INP:CDR:FSYS", identifier);
             SymbolRate = new M8000ScpiParameter<double>(system, ":INP:CDR:SRAT", identifier);

@@ -140,12 +140,10 @@ namespace TelbeRen.ValiFrame.Instruments
 
     public interface IComparatorScpiChannel
     {
-        IInstrumentParameterWithRange<double> Threshold { get; }
     }
 
     public interface IComparatorSensitivityScpiChannel
     {
-        IInstrumentParameterWithRange<double> Sensitivity { get; }
     }
 
     public interface IInputEqualizationIntegerScpiChannel
@@ -200,12 +198,10 @@ namespace TelbeRen.ValiFrame.Instruments
 
     public interface ISignalStateScpiChannel
     {
-        IInstrumentParameter<bool> OutputState { get; }
     }
 
     public interface IAmplifierScpiChannel
     {
-        IInstrumentParameterWithRange<double> Amplitude { get; }
     }
 
     public interface IMultitoneSinusoidalInterferenceScpiChannel
@@ -262,13 +258,11 @@ namespace TelbeRen.ValiFrame.Instruments
     /// </summary>
     public class M8000AwgSinusoidalInterferenceSource
     {
-        public int Number { get; }
         public IInstrumentParameterWithRange<double> Frequency { get; }
         public IInstrumentParameterWithRange<double> Amplitude { get; }
 
         public M8000AwgSinusoidalInterferenceSource(int number, IMultitoneSinusoidalInterferenceScpiChannel channel)
         {
-            Number = number;
             Frequency = channel.ToneFrequency(number);
             Amplitude = channel.ToneAmplitude(number);
         }
