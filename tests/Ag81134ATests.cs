@@ -170,7 +170,7 @@ public class Ag81134ATests : IDisposable
     [Fact]
     public void ChannelControlOffsetFirstAndRanges()
     {
-        VFAg81134AChannel ch = Start(":PULS:FREQ1?=1E8", ":FREQ1? MIN=1.5E7", ":FREQ1? MAX=3.35E9", ":VOLT1? MIN=0.05",
+        VFAg81134AChannel ch = Start(":FREQ1? MIN=1.5E7", ":FREQ1? MAX=3.35E9", ":VOLT1? MIN=0.05",
             ":VOLT1? MAX=2", ":VOLT1:OFFS? MIN=-2", ":VOLT1:OFFS? MAX=1.5").GetChannel(1);
         ch.SetFrequency(1e8);
         ch.SetLevels(1, 0.2);

@@ -49,7 +49,7 @@ namespace TelbeRen.ValiFrame.Instruments
 
         public double GetFrequency()
         {
-            return QueryDouble("Frequency", ":PULS:FREQ" + m_Channel + "?");
+            return QueryDouble("Frequency", ":FREQ" + m_Channel + "?");
         }
 
         public void SetAmplitude(double amplitude)

@@ -26,7 +26,7 @@ namespace TelbeRen.ValiFrame.Base
     }
 
     /// <summary>
-    /// A named value with a default; ValueChanged is raised on every change.
+    /// A named value; ValueChanged is raised on every change.
     /// </summary>
     public class VFParameter<T>
     {
@@ -35,12 +35,10 @@ namespace TelbeRen.ValiFrame.Base
         public VFParameter(string name, T defaultValue)
         {
             Name = name;
-            Default = defaultValue;
             m_Value = defaultValue;
         }
 
         public string Name { get; }
-        public T Default { get; private set; }
         public VFParameterAccessRights AccessRights { get; } = new VFParameterAccessRights();
 
         public event EventHandler ValueChanged;
@@ -58,7 +56,6 @@ namespace TelbeRen.ValiFrame.Base
 
         public void SetValueAndDefault(T value)
         {
-            Default = value;
             Value = value;
         }
     }

@@ -29,7 +29,6 @@ namespace TelbeRen.ValiFrame.Base
 
         public string Name { get; }
         public string Model => m_model.Value;
-        public string Address { get; private set; } = "";
         public bool Connected => m_Client != null;
         public string DefaultNoErrorString { get; set; }
 
@@ -60,7 +59,6 @@ namespace TelbeRen.ValiFrame.Base
             m_Reader = new StreamReader(stream);
             m_Writer = new StreamWriter(stream) { NewLine = "\n", AutoFlush = true };
             m_Client = client;
-            Address = address;
 
             if (queryIdentity)
             {
