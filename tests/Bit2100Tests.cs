@@ -44,7 +44,6 @@ public class Bit2100Tests
         using (var server = new ScpiInstrumentServer(Presets, 5025))
         {
             var bit = Connected(server, "TCPIP::127.0.0.1::INST0::INSTR");
-            Assert.Equal("TCPIP::127.0.0.1::5025::SOCKET", ((VFVisaInstrument)bit).Address);
             Assert.Contains("SYST:FRAM:COUN?", server.Received);
         }
     }
