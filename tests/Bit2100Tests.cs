@@ -43,7 +43,7 @@ public class Bit2100Tests
     {
         using (var server = new ScpiInstrumentServer(Presets, 5025))
         {
-            var bit = Connected(server, "TCPIP::127.0.0.1::INST0::INSTR");
+            Connected(server, "TCPIP::127.0.0.1::INST0::INSTR");
             Assert.Contains("SYST:FRAM:COUN?", server.Received);
         }
     }

@@ -2,6 +2,7 @@ extern alias M8020A;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using ScpiInstrument;
 using TelbeRen.ValiFrame.Base.Services;
@@ -48,11 +49,14 @@ public class M8000Tests : IDisposable
 
     private static VFAgM8000 Create() => (VFAgM8000)new M8020ACreator().CreateInstance();
 
+    /// <summary>
+    /// Connects to the README's M8020A stand-in with the given layout and presets.
+    /// </summary>
     private VFAgM8000 Start(VFAgM8000 system, string options, string channels, params string[] presets)
     {
         Dispose();
-        m_Server = new ScpiInstrumentServer(new[] { "*IDN?=Keysight Technologies,M8020A,1,1.0", "*OPT?=" + options,
-            ":SYST:CHAN:CAT?=" + channels, ":SYST:MUX:STAT? 'M3'=NONE,\"M1\",\"\"" }.Concat(presets), 0);
+        m_Server = new ScpiInstrumentServer(File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "presets", "M8020A.txt"))
+            .Concat(new[] { "*OPT?=" + options, ":SYST:CHAN:CAT?=" + channels }).Concat(presets), 0);
         m_System = system;
         system.Connect(m_Server.Address, TimeSpan.FromSeconds(5), true, false);
         return system;
@@ -96,11 +100,12 @@ public class M8000Tests : IDisposable
     [Fact]
     public void ConnectLaysOutWhatTheInstrumentReportsAndDisconnectGoesBackOffline()
     {
+        VFAgM8000 system = Create();
         var log = new LogListener();
         Trace.Listeners.Add(log);
         try
         {
-            Start(Create(), Options, Channels);
+            Start(system, Options, Channels);
         }
         finally
         {
@@ -112,7 +117,7 @@ public class M8000Tests : IDisposable
         Assert.Equal(new[] { "M1.System", "M1.ClkGen", "M1.DataIn1", "M1.DataOut1", "M1.DataOut2", "M1.ClkOut", "M1.CtrlInA", "M2.DataOut1",
             "M4.System", "M4.DataOut1", "M4.DataOut2", "M4.DataOut3", "M4.DataOut4" }, Ids(m_System));
         Assert.Contains("Internal: M8000 module M3 is M8062A.", log.Lines);
-        Assert.Contains("Internal: Installed options for M1: G16,0G2", log.Lines);
+        Assert.Equal("Internal: Installed options for M1: G16,0G2", log.Lines.Single(line => line.Contains("options for M1")));
         Assert.DoesNotContain(log.Lines, line => line.Contains("module M5") || line.Contains("module M6"));
         m_System.Disconnect();
         Assert.Equal(31, Ids(m_System).Length);
@@ -190,26 +195,30 @@ public class M8000Tests : IDisposable
     }
 
     [Fact]
-    public void ConnectedMuxReadsItsStateAndDeletesGroupsOnAModeChange()
+    public void ConnectedMuxFollowsTheModeItSetsAndDeletesGroupsOnAModeChange()
     {
         VFAgM8000 system = Start(Create(), "(M1-M8041A)(M2-M8051A)(M3-M8062A)(M5-M8041A)",
             "(M1.ClkGen,M1.DataOut1,M1.TrigOut,M2.DataOut1,M3.ClkGen,M3.DataOut,M5.ClkGen,M5.DataOut1,M5.TrigOut)",
-            ":SYST:MUX:STAT? 'M3'=BOTH,\"M5\",\"TCPIP0::localhost::hislip1::INSTR\"");
+            ":SYST:MUX:STAT? 'M3'={:SYST:MUX:MODE? 'M3'},\"M5\",\"TCPIP0::localhost::hislip1::INSTR\"");
+        string[] unmuxed = { "M1.ClkGen", "M1.DataOut1", "M1.TrigOut", "M2.DataOut1", "M5.ClkGen", "M5.DataOut1", "M5.TrigOut" };
         M8062AModule mux = system.Modules.OfType<M8062AModule>().Single();
+        Assert.Equal(unmuxed, Ids(system));
+        mux.EnableMux(true);
+        mux.EnableMux(true);
         M8000MuxStatus status = mux.GetMuxStatus();
         Assert.Equal((M8000MuxModeE.BOTH, "M5", "TCPIP0::localhost::hislip1::INSTR"), (status.Mode, status.DataLocation, status.VisaResource));
-        Assert.Equal("M5", mux.GetCorrespondingM8041AModuleIdentifier());
         Assert.Equal(new[] { "M1.ClkGen", "M1.DataOut1", "M1.TrigOut", "M3.ClkGen", "M3.DataOut", "M5.TrigOut" }, Ids(system));
         system.GetAllChannels<M8062AClkGenChannel>().Single().DetectClkMultFrequency();
-        mux.EnableMux(true);
         mux.EnableMux(false);
-        Assert.Equal(new[] { ":SOUR:CMUL:FREQ:DET 'M5.ClkGen'", ":SYST:GRO:DEL:ALL", ":SYST:MUX:MODE 'M3',NONe" }, Sent());
+        Assert.Equal(unmuxed, Ids(system));
+        Assert.Equal(new[] { ":SYST:GRO:DEL:ALL", ":SYST:MUX:MODE 'M3',BOTH", ":SOUR:CMUL:FREQ:DET 'M5.ClkGen'", ":SYST:GRO:DEL:ALL",
+            ":SYST:MUX:MODE 'M3',NONe" }, Sent());
     }
 
     [Fact]
     public void AwgModuleGivesItsOutputsAndDrivesItsSystemChannelAndMemory()
     {
-        M819xAModule awg = Awg(Start(Create(), Options, Channels, ":SYST:APPL:PEND? 'M4.System'=1"));
+        M819xAModule awg = Awg(Start(Create(), Options, Channels));
         Assert.Equal("M4.DataOut3", awg.GetDataOutChannel(3).Identifier);
         awg.SystemChannel.DisableAutoUpdate();
         awg.SystemChannel.Apply();
@@ -261,8 +270,7 @@ public class M8000Tests : IDisposable
         offline.CouplingModule.EnableRandomInterferenceInterference();
         Assert.Equal(M8000MemoryConfigurationE.INT, offline.CouplingModule.MemoryConfiguration.Get());
 
-        var ch = (M8195AOutChannel)Awg(Start(Create(), Options, Channels, ":SOUR:INT:RAND:AMPL? 'M4.DataOut1',MIN=0",
-            ":SOUR:INT:RAND:AMPL? 'M4.DataOut1',MAX=0.25")).GetDataOutChannel(1);
+        var ch = (M8195AOutChannel)Awg(Start(Create(), Options, Channels)).GetDataOutChannel(1);
         ch.ChannelCoupling.Set(M8000MultiChannelCouplingE.ON);
         ch.RandomInterferenceOutputState.Set(true);
         ch.RandomInterferenceMode.Set(InterferenceMode.DMI);

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using TelbeRen.ValiFrame.Instruments;
 using TelbeRen.ValiFrame.SerialBusProducts.IEEEOpenProduct;
@@ -9,6 +10,7 @@ namespace ConnectionDialogExample
     /// </summary>
     public static class Program
     {
+        [STAThread]
         public static void Main(string[] args)
         {
             var frameGenerator = new IEEEOpenFrameGenerator(args.Length > 0 ? args[0] : "");

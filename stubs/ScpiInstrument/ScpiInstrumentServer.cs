@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace ScpiInstrument
@@ -89,7 +90,7 @@ namespace ScpiInstrument
 
         /// <summary>
         /// "HEADER a,b,v" stores v under "HEADER a,b"; "HEADER? a,b" answers what is stored there,
-        /// or an empty line.
+        /// or an empty line. A "{QUERY}" in a reply is replaced by what is stored under that query.
         /// </summary>
         private string Handle(string line)
         {
@@ -100,7 +101,7 @@ namespace ScpiInstrument
                 m_Received.Add(line);
                 string header = line.Split(' ')[0];
                 if (header.Contains("?"))
-                    return m_Store.TryGetValue(Key(line), out string reply) ? reply : "";
+                    return Regex.Replace(Stored(line), @"\{([^}]*)\}", match => Stored(match.Groups[1].Value));
 
                 string arguments = line.Substring(header.Length).Trim();
                 if (arguments.Length > 0)
@@ -110,6 +111,11 @@ namespace ScpiInstrument
                 }
                 return null;
             }
+        }
+
+        private string Stored(string query)
+        {
+            return m_Store.TryGetValue(Key(query), out string reply) ? reply : "";
         }
 
         private static string Key(string text)

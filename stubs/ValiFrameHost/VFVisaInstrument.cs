@@ -38,7 +38,7 @@ namespace TelbeRen.ValiFrame.Base
 
         public virtual void Connect(string address, TimeSpan timeOut, bool queryIdentity, bool performReset)
         {
-            Disconnect();
+            Close();
             Match match = Regex.Match(address, @"^TCPIP\d*::([^:]+)::(\d+)::SOCKET$", RegexOptions.IgnoreCase);
             if (!match.Success)
                 throw new VFInstrumentException($"Address '{address}' is not supported; use TCPIP::<host>::<port>::SOCKET.", null);
@@ -70,6 +70,11 @@ namespace TelbeRen.ValiFrame.Base
         }
 
         public virtual void Disconnect()
+        {
+            Close();
+        }
+
+        private void Close()
         {
             lock (m_Lock)
             {
