@@ -3,17 +3,25 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Ag81134A::TelbeRen.ValiFrame.Instruments;
 using ScpiInstrument;
 using Xunit;
 
 /// <summary>
-/// The 81134A plug-in's jobs from its VFInstanceCreator against the SCPI instrument stand-in, then its reply parsing.
+/// The 81134A plug-in's jobs from its VFInstanceCreator against the SCPI instrument stand-in, then its reply parsing,
+/// under a locale with a decimal comma.
 /// </summary>
 public class Ag81134ATests : IDisposable
 {
     private ScpiInstrumentServer m_Server;
     private VFAg81134A m_Gen;
+    private readonly CultureInfo m_Culture = CultureInfo.CurrentCulture;
+
+    public Ag81134ATests()
+    {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+    }
 
     private static VFAg81134A Create() => (VFAg81134A)new VFInstanceCreator().CreateInstance();
 
@@ -39,6 +47,7 @@ public class Ag81134ATests : IDisposable
     {
         m_Gen?.Disconnect();
         m_Server?.Dispose();
+        CultureInfo.CurrentCulture = m_Culture;
     }
 
     [Theory]
@@ -114,7 +123,7 @@ public class Ag81134ATests : IDisposable
         offline.SetPolarity(1, PolarityE.COMPlementary);
         Assert.Equal(PolarityE.NORMal, offline.GetPolarity(1));
 
-        VFAg81134A g = Start(":SOUR:FUNC:MOD2?=PRBS, 15", ":SOURce:FUNCtion:SHAPe?=BURSt,8");
+        VFAg81134A g = Start(":SOUR:FUNC:MOD2?=PRBS, 15", ":SOURce:FUNCtion:SHAPe?=BURS,8");
         g.SetSignalFormat(1, SignalFormatE.R1);
         g.SetSignalPolarity(2, SignalPolarityE.COMPLIMENT);
         g.SetFunctionMode(1, FunctionModeE.DATA, 0);
@@ -192,16 +201,16 @@ public class Ag81134ATests : IDisposable
     [Theory]
     [InlineData(SignalFunctionE.SINE, "SINusoid")]
     [InlineData(SignalFunctionE.NOISE, "NOISe")]
-    [InlineData(SignalFunctionE.TRIANGLE, "SQUare")]
-    [InlineData(SignalFunctionE.SAWTOOTH, "RAMP")]
+    [InlineData(SignalFunctionE.TRIANGLE, "RAMP", "FUNCtion2:RAMP:SYMMetry 50")]
+    [InlineData(SignalFunctionE.SAWTOOTH, "RAMP", "FUNCtion2:RAMP:SYMMetry 100")]
     [InlineData(SignalFunctionE.USER, "USER")]
     [InlineData(SignalFunctionE.BURST, "PULSe")]
     [InlineData(SignalFunctionE.DC, "DC")]
     [InlineData((SignalFunctionE)99, "SINusoid")]
-    public void ChannelFunctionSentPerValue(SignalFunctionE function, string sent)
+    public void ChannelFunctionSentPerValue(SignalFunctionE function, string sent, params string[] then)
     {
         Start().GetChannel(2).SetFunction(function);
-        Assert.Equal(new[] { "FUNCtion2 " + sent }, Sent());
+        Assert.Equal(new[] { "FUNCtion2 " + sent }.Concat(then), Sent());
     }
 
     [Fact]
@@ -231,7 +240,7 @@ public class Ag81134ATests : IDisposable
     [InlineData(":DIGital1:PATTern:DATa?", "#14ABCD", "ABCD")]
     [InlineData(":DIGital1:PATTern:DATa?", "ABCD", "ABCD")]
     [InlineData(":SOURce:FUNCtion:SHAPe?", "PATT", "PATTERN 0 0")]
-    [InlineData(":SOURce:FUNCtion:SHAPe?", "RBURSt,4,2", "DIRECT_OUTPUT 4 2")]
+    [InlineData(":SOURce:FUNCtion:SHAPe?", "RBUR,4,2", "DIRECT_OUTPUT 4 2")]
     [InlineData(":SOUR:FUNC:MOD1?", "PRBS, 31", "PRBS 31")]
     [InlineData(":SOUR:FUNC:MOD1?", "SQUAR", "SQUARE 0")]
     [InlineData(":SOUR:FUNC:MOD1?", "", "PULSE 0")]

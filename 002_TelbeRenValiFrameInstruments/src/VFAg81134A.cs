@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using TelbeRen.ValiFrame.Base;
 
@@ -44,7 +45,7 @@ namespace TelbeRen.ValiFrame.Instruments
 
         public void SetFrequency(double frequency)
         {
-            SendCommand(":FREQ" + m_Channel + " " + frequency);
+            SendCommand(":FREQ" + m_Channel + " " + frequency.ToString(CultureInfo.InvariantCulture));
         }
 
         public double GetFrequency()
@@ -54,7 +55,7 @@ namespace TelbeRen.ValiFrame.Instruments
 
         public void SetAmplitude(double amplitude)
         {
-            SendCommand(":VOLT" + m_Channel + " " + amplitude);
+            SendCommand(":VOLT" + m_Channel + " " + amplitude.ToString(CultureInfo.InvariantCulture));
         }
 
         public double GetAmplitude()
@@ -65,7 +66,7 @@ namespace TelbeRen.ValiFrame.Instruments
 
         public void SetOffset(double offset)
         {
-            SendCommand(":VOLT" + m_Channel + ":OFFS " + offset);
+            SendCommand(":VOLT" + m_Channel + ":OFFS " + offset.ToString(CultureInfo.InvariantCulture));
         }
 
         public double GetOffset()
@@ -85,12 +86,12 @@ namespace TelbeRen.ValiFrame.Instruments
 
         public void SetHighLevel(double voltage)
         {
-            SendCommand("VOLT" + m_Channel + ":HIGH " + voltage);
+            SendCommand("VOLT" + m_Channel + ":HIGH " + voltage.ToString(CultureInfo.InvariantCulture));
         }
 
         public void SetLowLevel(double voltage)
         {
-            SendCommand("VOLT" + m_Channel + ":LOW " + voltage);
+            SendCommand("VOLT" + m_Channel + ":LOW " + voltage.ToString(CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -154,7 +155,8 @@ namespace TelbeRen.ValiFrame.Instruments
         }
 
         /// <summary>
-        /// Any value without its own case falls back to the sine command.
+        /// Any value without its own case falls back to the sine command. A triangle is a ramp of
+        /// 50 % symmetry and a sawtooth one of 100 %.
         /// </summary>
         public void SetFunction(SignalFunctionE function)
         {
@@ -169,11 +171,13 @@ namespace TelbeRen.ValiFrame.Instruments
                     break;
 
                 case SignalFunctionE.TRIANGLE:
-                    SendCommand("FUNCtion" + m_Channel + " SQUare");
+                    SendCommand("FUNCtion" + m_Channel + " RAMP");
+                    SendCommand("FUNCtion" + m_Channel + ":RAMP:SYMMetry 50");
                     break;
 
                 case SignalFunctionE.SAWTOOTH:
                     SendCommand("FUNCtion" + m_Channel + " RAMP");
+                    SendCommand("FUNCtion" + m_Channel + ":RAMP:SYMMetry 100");
                     break;
 
                 case SignalFunctionE.USER:
@@ -231,17 +235,13 @@ namespace TelbeRen.ValiFrame.Instruments
                     throw new NotImplementedException("Implement logic for this enum value in VFAg81150A");
             }
         }
-        /// <summary>
-        /// Values are joined with the current culture's number formatting. A locale with a decimal
-        /// comma would put extra commas into this comma-separated list.
-        /// </summary>
         public void SetUserFunctionData(double[] data)
         {
             System.Text.StringBuilder s = new System.Text.StringBuilder(60000);
             s.Append(":DATA" + m_Channel + " VOLATILE");
             for (int i = 0; i < data.Length; i++)
             {
-                s.Append(", " + data[i]);
+                s.Append(", " + data[i].ToString(CultureInfo.InvariantCulture));
             }
             SendCommand(s.ToString());
         }
@@ -320,7 +320,7 @@ namespace TelbeRen.ValiFrame.Instruments
         }
         public void SetFrequency(double frequency)
         {
-            SendCommand(":SOURce:FREQuency " + frequency);
+            SendCommand(":SOURce:FREQuency " + frequency.ToString(CultureInfo.InvariantCulture));
         }
 
         public double GetFrequency()
@@ -329,7 +329,7 @@ namespace TelbeRen.ValiFrame.Instruments
         }
         public void SetPeriod(double period)
         {
-            SendCommand(":SOUR:PULS:PER " + period);
+            SendCommand(":SOUR:PULS:PER " + period.ToString(CultureInfo.InvariantCulture));
         }
 
         public double GetPeriod()
@@ -338,7 +338,7 @@ namespace TelbeRen.ValiFrame.Instruments
         }
         public void SetAmplitude(int channel, double amplitude)
         {
-            SendCommand(":SOUR:VOLT" + channel + ":LEV:IMM:AMPL " + amplitude + "V");
+            SendCommand(":SOUR:VOLT" + channel + ":LEV:IMM:AMPL " + amplitude.ToString(CultureInfo.InvariantCulture) + "V");
         }
 
         public double GetAmplitude(int channel)
@@ -348,7 +348,7 @@ namespace TelbeRen.ValiFrame.Instruments
 
         public void SetHighLevel(int channel, double level)
         {
-            SendCommand(":SOUR:VOLT" + channel + ":LEV:IMM:HIGH " + level + "V");
+            SendCommand(":SOUR:VOLT" + channel + ":LEV:IMM:HIGH " + level.ToString(CultureInfo.InvariantCulture) + "V");
         }
 
         public double GetHighLevel(int channel)
@@ -357,7 +357,7 @@ namespace TelbeRen.ValiFrame.Instruments
         }
         public void SetLowLevel(int channel, double level)
         {
-            SendCommand(":SOUR:VOLT" + channel + ":LEV:IMM:LOW " + level + "V");
+            SendCommand(":SOUR:VOLT" + channel + ":LEV:IMM:LOW " + level.ToString(CultureInfo.InvariantCulture) + "V");
         }
 
         public double GetLowLevel(int channel)
@@ -366,7 +366,7 @@ namespace TelbeRen.ValiFrame.Instruments
         }
         public void SetOffsetLevel(int channel, double offset)
         {
-            SendCommand(":SOUR:VOLT" + channel + ":LEV:IMM:OFFS " + offset);
+            SendCommand(":SOUR:VOLT" + channel + ":LEV:IMM:OFFS " + offset.ToString(CultureInfo.InvariantCulture));
         }
 
         public double GetOffsetLevel(int channel)
@@ -385,7 +385,7 @@ namespace TelbeRen.ValiFrame.Instruments
 
         public void SetTimingDelay(int channel, double delay)
         {
-            SendCommand(":SOUR:PULS:DEL" + channel + " " + delay + "s");
+            SendCommand(":SOUR:PULS:DEL" + channel + " " + delay.ToString(CultureInfo.InvariantCulture) + "s");
         }
 
         public double GetTimingDelay(int channel)
@@ -536,11 +536,11 @@ namespace TelbeRen.ValiFrame.Instruments
             numOfRepeatedData = 0;
             pauseMultiplier = 0;
 
-            // "RBURSt" is tested before "BURSt" because every RBURSt reply also contains "BURSt".
+            // "RBUR" is tested before "BURS" because a long RBURST reply also contains "BURS".
             if (output.Contains("PATT"))
                 fs = FunctionShapeE.PATTERN;
 
-            else if (output.Contains("RBURSt"))
+            else if (output.Contains("RBUR"))
             {
                 fs = FunctionShapeE.DIRECT_OUTPUT;
 
@@ -551,7 +551,7 @@ namespace TelbeRen.ValiFrame.Instruments
                 pauseMultiplier = int.Parse(split[2]);
             }
 
-            else if (output.Contains("BURSt"))
+            else if (output.Contains("BURS"))
             {
                 fs = FunctionShapeE.BURST;
 
@@ -624,29 +624,27 @@ namespace TelbeRen.ValiFrame.Instruments
 
         public void SetLongDataFromFile(int channel, string fileName)
         {
-            System.IO.StreamReader file = System.IO.File.OpenText(fileName);
-            string linedata = file.ReadLine();
             string data = "";
+            using (System.IO.StreamReader file = System.IO.File.OpenText(fileName))
+            {
+                string linedata = file.ReadLine();
 
-            // Skips the line read above plus every line up to and including the first one
-            // containing "Data="; ReadLine returns null at end of file, so a file without that
-            // marker ends in a NullReferenceException here.
-            do
-            {
-                linedata = file.ReadLine();
+                // Skips the line read above plus every line up to and including the first one
+                // containing "Data="; a file without that marker throws InvalidDataException.
+                do
+                {
+                    linedata = file.ReadLine() ?? throw new System.IO.InvalidDataException("No \"Data=\" line in " + fileName);
+                }
+                while (!linedata.Contains("Data="));
+                // Every line after the marker is joined with no separator, so line breaks never reach
+                // the instrument. The body runs at least once, so the file must have at least one line
+                // after the marker.
+                do
+                {
+                    data += file.ReadLine();
+                }
+                while (!file.EndOfStream);
             }
-            while (!linedata.Contains("Data="));
-            // Every line after the marker is joined with no separator, so line breaks never reach
-            // the instrument. The body runs at least once, so the file must have at least one line
-            // after the marker.
-            do
-            {
-                data += file.ReadLine();
-            }
-            while (!file.EndOfStream);
-            // The reader is closed only on this path; an exception in the loops above leaves the
-            // file open.
-            file.Close();
 
             // Leerzeichen raus
             while (data.IndexOf(" ") != -1)
@@ -757,7 +755,7 @@ namespace TelbeRen.ValiFrame.Instruments
         {
             if (!Connected)
                 return;
-            SendCommand(":ARM:LEVel " + level + "V");
+            SendCommand(":ARM:LEVel " + level.ToString(CultureInfo.InvariantCulture) + "V");
         }
 
         public void SetArmSlope(ArmSlopeE slope)
@@ -778,7 +776,7 @@ namespace TelbeRen.ValiFrame.Instruments
         {
             if (!Connected)
                 return;
-            SendCommand(":ARM:TERM " + voltage + "V");
+            SendCommand(":ARM:TERM " + voltage.ToString(CultureInfo.InvariantCulture) + "V");
         }
 
         public void Arm()
