@@ -218,11 +218,11 @@ public class M8000Tests : IDisposable
     [Fact]
     public void AwgModuleGivesItsOutputsAndDrivesItsSystemChannelAndMemory()
     {
-        M819xAModule awg = Awg(Start(Create(), Options, Channels));
+        M819xAModule awg = Awg(Start(Create(), Options, Channels, ":SYST:APPL:PEND? 'M4.System'=1"));
         Assert.Equal("M4.DataOut3", awg.GetDataOutChannel(3).Identifier);
         awg.SystemChannel.DisableAutoUpdate();
         awg.SystemChannel.Apply();
-        awg.SystemChannel.IsApplyPending();
+        Assert.True(awg.SystemChannel.IsApplyPending());
         awg.SystemChannel.EnableAutoUpdate();
         awg.MemoryConfiguration.Set(M8000MemoryConfigurationE.EXT);
         Assert.False(awg.BoundSequenceCanBeRestarted);
@@ -230,7 +230,6 @@ public class M8000Tests : IDisposable
         Assert.True(awg.BoundSequenceCanBeRestarted);
         Assert.Equal(new[] { ":SYST:AUTO:UPD 'M4.System',0", ":SYST:APPL 'M4.System'", ":SYST:AUTO:UPD 'M4.System',1",
             ":SOUR:MEM:CONF 'M4',EXT", ":SOUR:MEM:CONF 'M4',IFO" }, Sent());
-        Assert.Contains(":SYST:APPL:PEND? 'M4.System'", m_Server.Received);
     }
 
     [Theory]

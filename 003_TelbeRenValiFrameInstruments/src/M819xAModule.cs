@@ -526,12 +526,9 @@ namespace TelbeRen.ValiFrame.Instruments
             m_ScpiChannel.Apply();
         }
 
-        /// <summary>
-        /// The result of the pending check is discarded, so this only sends the query.
-        /// </summary>
-        public void IsApplyPending()
+        public bool IsApplyPending()
         {
-            m_ScpiChannel.IsApplyPending();
+            return m_ScpiChannel.IsApplyPending();
         }
     }
 }
