@@ -135,6 +135,8 @@ public class ConnectionDialogTests : IDisposable
         Click("ToggleInstrumentConnections");
         Assert.True(m_FrameGenerator.RadMoon.Connected);
         Assert.False(m_FrameGenerator.NoiseGeneratorAwg.Connected);
+        Assert.False(Get<TextBox>("NoiseGeneratorAddressTextBox").Enabled);
+        Assert.False(Get<ComboBox>("NoiseGeneratorTypeComboBox").Enabled);
 
         Get<CheckBox>("NoiseGeneratorerCheckBox").Checked = true;
         Assert.True(Get<ComboBox>("NoiseGeneratorTypeComboBox").Enabled);

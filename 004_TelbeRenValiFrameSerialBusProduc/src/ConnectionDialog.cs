@@ -161,8 +161,8 @@ namespace TelbeRen.ValiFrame.SerialBusProducts.IEEEOpenProduct
 
         /// <summary>
         /// While an instrument is connected, its address and type controls stay locked. They are
-        /// unlocked when it is not, which also undoes the disabling done in ConnectInstruments
-        /// after a failed connect.
+        /// unlocked when it is not (the noise generator's only while its box is checked), which
+        /// also undoes the disabling done in ConnectInstruments after a failed connect.
         /// </summary>
         private void UpdateConnectionStatus()
         {
@@ -175,8 +175,8 @@ namespace TelbeRen.ValiFrame.SerialBusProducts.IEEEOpenProduct
             else
             {
                 NoiseGeneratorConnectionStatusLabel.Text = "Noise Generator not connected";
-                NoiseGeneratorAddressTextBox.Enabled = true;
-                NoiseGeneratorTypeComboBox.Enabled = true;
+                NoiseGeneratorAddressTextBox.Enabled = NoiseGeneratorerCheckBox.Checked;
+                NoiseGeneratorTypeComboBox.Enabled = NoiseGeneratorerCheckBox.Checked;
             }
             if (SignalGeneratorInstrument.Connected)
             {
