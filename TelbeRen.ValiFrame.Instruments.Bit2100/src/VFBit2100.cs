@@ -1,6 +1,5 @@
 using System;
 using TelbeRen.ValiFrame.Base;
-using TelbeRen.ValiFrame.Instruments;
 
 namespace TelbeRen.ValiFrame.Instruments
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Forms;
 using TelbeRen.ValiFrame.Base;
-using TelbeRen.ValiFrame.Instruments;
 using TelbeRen.ValiFrame.Logging;
 
 namespace TelbeRen.ValiFrame.Instruments

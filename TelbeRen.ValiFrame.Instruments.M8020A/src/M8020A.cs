@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using TelbeRen.ValiFrame.Base;
 
-using VFAgM8000 = TelbeRen.ValiFrame.Instruments.VFAgM8000;
-
 namespace TelbeRen.ValiFrame.Instruments
 {
     /// <summary>
@@ -70,8 +68,7 @@ namespace TelbeRen.ValiFrame.Instruments
         {
             // Must be created through this factory so OnCreate runs before the driver is handed
             // out; calling new M8020A() directly skips that initialisation.
-            var i = new M8020A
-            ();
+            var i = new M8020A();
             ((IVFComponentClass)i).OnCreate();
             // Returned after OnCreate; if OnCreate throws, no instance is returned.
             return i;
