@@ -64,8 +64,7 @@ namespace TelbeRen.ValiFrame.Instruments
             else
             {
                 // Disabling CDR selects the external clock input; there is no third choice here.
-                M8000ClockTypeE clockSelection = M8000ClockTypeE.CLK;
-                m_ScpiChannel.ClockSource.Set(clockSelection);
+                m_ScpiChannel.ClockSource.Set(M8000ClockTypeE.CLK);
             }
         }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using PcapDotNet.Core;
 using TelbeRen.ValiFrame.Base;
 using TelbeRen.ValiFrame.UserInterface;
 using TelbeRen.ValiFrame.Instruments.IEEEOpenConnectionSetups;
@@ -112,7 +111,7 @@ namespace TelbeRen.ValiFrame.SerialBusProducts.IEEEOpenProduct
             {
                 string message = "Could not connect to the signal generator. Please make sure that the right drivers are installed (" + ex.Message + ")";
                 Services.UserInteraction.ShowMessage(
-                    $"{message}", $"{ProgramInformation.StandardLabelLong} signal generator",
+                    message, $"{ProgramInformation.StandardLabelLong} signal generator",
                     UserInteraction.OptionsE.Ok,
                     UserInteraction.IconE.Error
                 );
@@ -137,7 +136,7 @@ namespace TelbeRen.ValiFrame.SerialBusProducts.IEEEOpenProduct
                 catch (System.Exception ex)
                 {
                     Services.UserInteraction.ShowMessage(
-                        $"{ex.Message}", $"Automotive Ethernet noise generator",
+                        ex.Message, "Automotive Ethernet noise generator",
                         UserInteraction.OptionsE.Ok,
                         UserInteraction.IconE.Error
                     );
@@ -219,7 +218,7 @@ namespace TelbeRen.ValiFrame.SerialBusProducts.IEEEOpenProduct
             catch (System.InvalidOperationException e)
             {
                 Services.UserInteraction.ShowMessage(
-                    $"{e.Message}", $"{ProgramInformation.Standard}",
+                    e.Message, ProgramInformation.Standard,
                     UserInteraction.OptionsE.Ok,
                     UserInteraction.IconE.Warning
                 );
@@ -228,7 +227,7 @@ namespace TelbeRen.ValiFrame.SerialBusProducts.IEEEOpenProduct
             catch (System.Exception e)
             {
                 Services.UserInteraction.ShowMessage(
-                    $"Could not load APM1000E driver!", $"{ProgramInformation.Standard}",
+                    "Could not load APM1000E driver!", ProgramInformation.Standard,
                     UserInteraction.OptionsE.Ok,
                     UserInteraction.IconE.Warning
                 );
@@ -252,7 +251,7 @@ namespace TelbeRen.ValiFrame.SerialBusProducts.IEEEOpenProduct
             if (MediaConverterAdressComboBox.Items.Count == 0)
             {
                 Services.UserInteraction.ShowMessage(
-                $"No suitable {MediaConverterName} found", $"{ProgramInformation.Standard}",
+                $"No suitable {MediaConverterName} found", ProgramInformation.Standard,
                 UserInteraction.OptionsE.Ok,
                 UserInteraction.IconE.Warning
                 );
@@ -287,7 +286,7 @@ namespace TelbeRen.ValiFrame.SerialBusProducts.IEEEOpenProduct
             if (comboBoxEthernetDevice.Items.Count == 0)
             {
                 Services.UserInteraction.ShowMessage(
-                $"No suitable Ethernet device found", $"{ProgramInformation.Standard}",
+                "No suitable Ethernet device found", ProgramInformation.Standard,
                 UserInteraction.OptionsE.Ok,
                 UserInteraction.IconE.Warning
                 );
@@ -302,8 +301,6 @@ namespace TelbeRen.ValiFrame.SerialBusProducts.IEEEOpenProduct
 
         private void comboBoxEthernetDevice_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            LivePacketDeviceList allDevices = LivePacketDevice.AllLocalMachine;
-
             // With no items, SelectedItem is null and the cast below would throw.
             if (comboBoxEthernetDevice.Items.Count == 0)
             {
