@@ -9,7 +9,7 @@ using ScpiInstrument;
 using Xunit;
 
 /// <summary>
-/// The 81134A plug-in's jobs from its VFInstanceCreator against the SCPI instrument stand-in, then its reply parsing,
+/// The 81134A plug-in, created through its VFInstanceCreator, against the SCPI instrument stand-in, then its reply parsing,
 /// under a locale with a decimal comma.
 /// </summary>
 public class Ag81134ATests : IDisposable

@@ -12,7 +12,7 @@ using Xunit;
 using M8020ACreator = M8020A::TelbeRen.ValiFrame.Instruments.VFInstanceCreator;
 
 /// <summary>
-/// The M8020A plug-in's jobs from its VFInstanceCreator against the SCPI instrument stand-in, then the
+/// The M8020A plug-in, created through its VFInstanceCreator, against the SCPI instrument stand-in, then the
 /// M8000 rules (options, the two texts, mux visibility, AWG outputs).
 /// </summary>
 [Collection("UserInteraction")]
